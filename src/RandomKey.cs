@@ -32,12 +32,16 @@ namespace PublicDomain
                 if (interact)
                 {
                     Console.WriteLine();
-                    // Only the quit words leave this loop, returning 0 directly; end of input
-                    // makes ReadLine return null, which the loop skips, so it keeps prompting.
+                    // Only the quit words and end of input (ReadLine returns null) leave this
+                    // loop, returning 0 directly.
                     while(true)
                     {
                         Console.Write("> ");
                         string input = Console.ReadLine();
+                        if (input == null)
+                        {
+                            return 0;
+                        }
                         if (!String.IsNullOrEmpty(input))
                         {
                             input = input.Trim().ToLower();
