@@ -8,29 +8,15 @@ namespace PublicDomain.Tests
     // One class, since every test swaps the shared Console streams and classes run in parallel.
     public class RandomKeyTests
     {
+        // Each test sets the streams anew, so the old ones are not put back.
         private static int Run(string[] args, string input, out string output, out string error)
         {
-            TextReader oldIn = Console.In;
-            TextWriter oldOut = Console.Out;
-            TextWriter oldError = Console.Error;
             StringWriter outWriter = new StringWriter();
             StringWriter errorWriter = new StringWriter();
-            int result;
-
-            try
-            {
-                Console.SetIn(new StringReader(input));
-                Console.SetOut(outWriter);
-                Console.SetError(errorWriter);
-                result = RandomKey.Main(args);
-            }
-            finally
-            {
-                Console.SetIn(oldIn);
-                Console.SetOut(oldOut);
-                Console.SetError(oldError);
-            }
-
+            Console.SetIn(new StringReader(input));
+            Console.SetOut(outWriter);
+            Console.SetError(errorWriter);
+            int result = RandomKey.Main(args);
             output = outWriter.ToString();
             error = errorWriter.ToString();
             return result;
@@ -42,6 +28,10 @@ namespace PublicDomain.Tests
             string output, error;
             Assert.Equal(0, Run(new[] { "64" }, "", out output, out error));
             Assert.Matches("^[0-9A-F]{64}$", output.TrimEnd());
+
+            string second;
+            Run(new[] { "64" }, "", out second, out error);
+            Assert.NotEqual(output, second);
         }
 
         [Theory]
@@ -54,15 +44,6 @@ namespace PublicDomain.Tests
             string output, error;
             Assert.Equal(0, Run(new[] { size }, "", out output, out error));
             Assert.Matches("^[0-9A-F]{" + length + "}$", output.TrimEnd());
-        }
-
-        [Fact]
-        public void TwoKeysOfOneSizeDiffer()
-        {
-            string first, second, error;
-            Run(new[] { "64" }, "", out first, out error);
-            Run(new[] { "64" }, "", out second, out error);
-            Assert.NotEqual(first, second);
         }
 
         [Fact]
