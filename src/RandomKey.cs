@@ -49,8 +49,16 @@ namespace PublicDomain
                             if (Int32.TryParse(input, out n))
                             {
                                 // The raw string is passed on, since GenerateNewKey parses it
-                                // again; a parsed value of zero prints an empty line.
-                                Console.WriteLine(GenerateNewKey(input));
+                                // again; a parsed value of zero prints an empty line. A size that
+                                // fails is reported here, so the session goes on.
+                                try
+                                {
+                                    Console.WriteLine(GenerateNewKey(input));
+                                }
+                                catch (Exception e)
+                                {
+                                    Console.Error.WriteLine("Error: " + e.Message + Environment.NewLine + e.StackTrace);
+                                }
                             }
                             else
                             {
@@ -126,7 +134,7 @@ namespace PublicDomain
             // down, so "7" gives 3 bytes and 6 characters, and a negative n makes the array
             // allocation throw.
             byte[] buffer = new byte[n / 2];
-            RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
+            using RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
 
             rng.GetBytes(buffer);
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace PublicDomain.Tests
@@ -16,7 +17,10 @@ namespace PublicDomain.Tests
             Console.SetIn(new StringReader(input));
             Console.SetOut(outWriter);
             Console.SetError(errorWriter);
-            int result = RandomKey.Main(args);
+            // Main runs aside, so a prompt loop that never ends fails the test instead of hanging it.
+            Task<int> main = Task.Run(() => RandomKey.Main(args));
+            Assert.True(main.Wait(TimeSpan.FromSeconds(10)), "Main did not return");
+            int result = main.Result;
             output = outWriter.ToString();
             error = errorWriter.ToString();
             return result;
